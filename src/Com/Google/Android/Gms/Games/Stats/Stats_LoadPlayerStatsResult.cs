@@ -1,0 +1,13 @@
+using Com.Google.Android.Gms.Common.Api;
+using UnityEngine;
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+	/// <summary>
+	/// A result that carries the loaded PlayerStats.
+	/// </summary>
+	public interface Stats_LoadPlayerStatsResult : Result
+	{
+		PlayerStats getPlayerStats();
+	}
+}
