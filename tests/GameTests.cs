@@ -225,13 +225,14 @@ public class GameTests
     }
 
     [Fact]
-    public void SoundsPlayOnlyWhileSoundsAreOn()
+    public void SoundsAndMusicPlayOnlyWhileSwitchedOn()
     {
-        Do("press StartButton");
         OpenSettings();
-        Do("press SoundButton(Clone)", "event Player ShootSound");
+        Do("press SoundButton(Clone)", "press MusicButton(Clone)", "press StartButton", "event Player ShootSound");
         Damage(1);
+        Assert.False(Audio.instance.theme.isPlaying);
         Assert.Equal(0, Count("[sound] Shoot") + Count("[sound] Damage"));
+        OpenSettings();
         Do("press SoundButton(Clone)", "event Player ShootSound");
         Assert.Equal(1, Count("[sound] Shoot"));
     }
