@@ -53,9 +53,8 @@ public static class Game
     public static string Status()
     {
         PlayerController player = GameObject.Find("Player")?.GetComponent<PlayerController>();
-        GameController game = GameObject.Find("GameController")?.GetComponent<GameController>();
         return Engine.scene + ": score " + GameController.score
-            + (player == null ? "" : ", hearts " + player.health + ", enemies: " + string.Join(" ", game.spawnedEnemies.Where(e => e != null).GroupBy(e => e.name).Select(g => g.Count() + "x" + g.Key)))
+            + (player == null ? "" : ", hearts " + player.health + ", enemies: " + string.Join(" ", GameController.instance.spawnedEnemies.Where(e => e != null).GroupBy(e => e.name).Select(g => g.Count() + "x" + g.Key)))
             + ", music " + (Audio.instance.playMusic ? "on" : "off") + ", sound " + (Audio.instance.playSounds ? "on" : "off")
             + (Social.localUser.authenticated ? ", signed in" : ", not signed in")
             + "; shown: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<Transform>()
