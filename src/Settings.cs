@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public class Settings : MonoBehaviour {
     private bool open = false;
+    private bool moving = false;
 
     public float timeToTravel;
 
@@ -124,11 +125,14 @@ public class Settings : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Close assumes Open has created the buttons. Tapping again mid-animation starts a second
-    /// coroutine on the same objects.
+    /// Close assumes Open has created the buttons. Taps while a slide is running are ignored.
     /// </summary>
     public void CloseOpen()
     {
+        if (moving)
+        {
+            return;
+        }
         if (open)
         {
             StartCoroutine(Close());
@@ -147,6 +151,7 @@ public class Settings : MonoBehaviour {
     IEnumerator Close()
     {
         open = false;
+        moving = true;
         float startTime = Time.time;
         Vector3 startPosition1 = soundObject.transform.position;
         Vector3 startPosition2 = musicObject.transform.position;
@@ -164,6 +169,7 @@ public class Settings : MonoBehaviour {
 
         Destroy(soundObject);
         Destroy(musicObject);
+        moving = false;
     }
 
     /// <summary>
@@ -186,6 +192,7 @@ public class Settings : MonoBehaviour {
     IEnumerator Open()
     {
         open = true;
+        moving = true;
         float startTime = Time.time;
         // The anchored position of the settings button is used as the start and base for both
         // slide-in targets.
@@ -227,6 +234,7 @@ public class Settings : MonoBehaviour {
         // nothing.
         musicObject.GetComponent<Button>().onClick.AddListener(ToggleMusic);
         soundObject.GetComponent<Button>().onClick.AddListener(ToggleSound);
+        moving = false;
 
     }
 }
