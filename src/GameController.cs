@@ -387,8 +387,12 @@ public class GameController : MonoBehaviour
 	private IEnumerator CreateMob(string type, float seconds)
 	{
 		float timeStamp = Time.time;
+		// Starts at 0 and grows by speedAcceleration at each 5-second step, so later enemies are faster.
+		float num3 = 0f;
 		while (!gameOver)
 		{
+			// Destroyed mobs compare equal to null and no longer count toward the cap.
+			spawnedEnemies.RemoveAll((Enemy e) => e == null);
 			if (spawnedEnemies.Count < 50)
 			{
 				Vector2 vector = GenerateSpawnPoint();
@@ -408,9 +412,6 @@ public class GameController : MonoBehaviour
 				float num2 = Mathf.Atan2(vector3.y, vector3.x) * 57.29578f;
 				Quaternion rotation = Quaternion.AngleAxis(num2, Vector3.forward);
 				GameObject original = null;
-				// num3 is reset on every loop, so the speed bonus applies only to the one enemy
-				// spawned when the 5-second step fires, not to later ones.
-				float num3 = 0f;
 				switch (type)
 				{
 				case "Enemy":

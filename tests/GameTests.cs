@@ -86,6 +86,9 @@ public class GameTests
         }
         Assert.Equal(50, game.spawnedEnemies.Count);
         Assert.Contains(game.spawnedEnemies, e => !e.friendly && e.speed > game.enemies.First(o => o.name + "(Clone)" == e.name).GetComponent<Enemy>().speed);
+        game.spawnedEnemies.ForEach(e => UnityEngine.Object.Destroy(e.gameObject));
+        Do("wait 1");
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Enemy>());
     }
 
     [Fact]
@@ -204,7 +207,7 @@ public class GameTests
         OpenSettings();
         Assert.Equal(135f, Find("SoundButton(Clone)").GetComponent<RectTransform>().anchoredPosition.y, 4f);
         Assert.Equal(50f, Find("MusicButton(Clone)").GetComponent<RectTransform>().anchoredPosition.y, 4f);
-        Do("press SettingsButton", "wait 1");
+        Do("press SettingsButton", "wait 0.2", "press SettingsButton", "wait 1");
         Assert.Null(Find("SoundButton(Clone)"));
         Assert.Null(Find("MusicButton(Clone)"));
     }
