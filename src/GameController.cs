@@ -113,7 +113,7 @@ public class GameController : MonoBehaviour
 	{
 		boom = (UnityEngine.Object.Instantiate(boomPrefab, new Vector3(0f, 0f, 0f), base.transform.rotation) as GameObject);
 		Audio.instance.Boom();
-		Invoke("DestroyBoom", 3f);
+		UnityEngine.Object.Destroy(boom, 3f);
 		foreach (Enemy spawnedEnemy in spawnedEnemies)
 		{
 			if (spawnedEnemy != null)

@@ -62,6 +62,14 @@ namespace UnityEngine
             Engine.routines.RemoveAll(r => r.owner.dead);
         }
 
+        public static void Destroy(Object o, float t) => Engine.Run(o, DestroyLater(o, t));
+
+        static IEnumerator DestroyLater(Object o, float t)
+        {
+            yield return new WaitForSeconds(t);
+            Destroy(o);
+        }
+
         public static T[] FindObjectsOfType<T>() =>
             Engine.objects.Where(o => o.active).SelectMany(o => o.components.OfType<T>()).ToArray();
     }
@@ -243,7 +251,7 @@ namespace UnityEngine
             return m != null;
         }
 
-        internal static void Run(MonoBehaviour owner, IEnumerator routine)
+        internal static void Run(Object owner, IEnumerator routine)
         {
             Routine r = new Routine { owner = owner, routine = routine };
             routines.Add(r);
@@ -263,7 +271,7 @@ namespace UnityEngine
 
         internal class Routine
         {
-            public MonoBehaviour owner;
+            public Object owner;
             public IEnumerator routine;
             public float at;
             public int frame;
