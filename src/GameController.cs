@@ -1,5 +1,4 @@
 using GooglePlayGames;
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -54,7 +53,7 @@ public class GameController : MonoBehaviour
 		{
 			if (s_Instance == null)
 			{
-				s_Instance = (GameObject.Find("GameController").GetComponent<GameController>() as GameController);
+				s_Instance = GameObject.Find("GameController").GetComponent<GameController>();
 			}
 			return s_Instance;
 		}
@@ -66,13 +65,12 @@ public class GameController : MonoBehaviour
 
 	public void ScorePopup(string value, Vector3 position)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(scorePrefab);
-		gameObject.transform.parent = GameObject.Find("Canvas").transform;
+		GameObject popup = Instantiate(scorePrefab);
+		popup.transform.parent = GameObject.Find("Canvas").transform;
 		position.z = 0f;
-		gameObject.transform.position = position;
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		List<Text> list = new List<Text>(gameObject.GetComponentsInChildren<Text>());
-		foreach (Text item in list)
+		popup.transform.position = position;
+		popup.transform.localScale = new Vector3(1f, 1f, 1f);
+		foreach (Text item in popup.GetComponentsInChildren<Text>())
 		{
 			item.text = value;
 		}
@@ -84,18 +82,18 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	public void AddScore(int value, Vector3 position)
 	{
-		int num = PlayerController.instance.health;
-		score += value * num;
+		int hearts = PlayerController.instance.health;
+		score += value * hearts;
 		foreach (Text item in scoreText)
 		{
 			item.text = score.ToString();
 		}
-		string value2 = value.ToString();
-		if (num > 1)
+		string text = value.ToString();
+		if (hearts > 1)
 		{
-			value2 = num.ToString() + "x" + value2;
+			text = hearts.ToString() + "x" + text;
 		}
-		ScorePopup(value2, position);
+		ScorePopup(text, position);
 		// Each 5000 points triggers one bomb: the first comes at 5000, the next at 10000. Only one
 		// bomb per call, even if a single hit crosses several thresholds.
 		if (score >= boomMult * 5000)
@@ -111,9 +109,9 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	private void CreateBoom()
 	{
-		boom = (UnityEngine.Object.Instantiate(boomPrefab, new Vector3(0f, 0f, 0f), base.transform.rotation) as GameObject);
+		boom = Instantiate(boomPrefab, new Vector3(0f, 0f, 0f), transform.rotation);
 		Audio.instance.Boom();
-		UnityEngine.Object.Destroy(boom, 3f);
+		Destroy(boom, 3f);
 		foreach (Enemy spawnedEnemy in spawnedEnemies)
 		{
 			if (spawnedEnemy != null)
@@ -125,7 +123,7 @@ public class GameController : MonoBehaviour
 
 	private void DestroyBoom()
 	{
-		UnityEngine.Object.Destroy(boom);
+		Destroy(boom);
 	}
 
 	/// <summary>
@@ -219,9 +217,8 @@ public class GameController : MonoBehaviour
 	{
 		// The Range upper bound is exclusive, so it yields 0 to 4, matching the five cases. The
 		// resource names must exist under Resources.
-		int num = UnityEngine.Random.Range(0, 5);
 		string result = null;
-		switch (num)
+		switch (Random.Range(0, 5))
 		{
 		case 0:
 			result = "insideBG01";
@@ -253,11 +250,11 @@ public class GameController : MonoBehaviour
 		});
 		// Screen point (0,0) gives the bottom-left world corner, so both boundaries are negative
 		// and their negation is the opposite edge.
-		Vector3 vector = Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
-		xboundary = vector.x;
-		yboundary = vector.y;
+		Vector3 bottomLeft = Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
+		xboundary = bottomLeft.x;
+		yboundary = bottomLeft.y;
 		third = Mathf.Abs(xboundary / 3f);
-		UnityEngine.Object.Instantiate(Resources.Load(GetRandomBackground()), new Vector3(0f, 0f, 0f), base.transform.rotation);
+		Instantiate(Resources.Load(GetRandomBackground()), new Vector3(0f, 0f, 0f), transform.rotation);
 		Audio.instance.StopMusicTheme();
 		Audio.instance.MusicTheme();
 		// score is static and survives the scene reload, so it must be reset here.
@@ -266,8 +263,8 @@ public class GameController : MonoBehaviour
 		{
 			item.text = score.ToString();
 		}
-		StartCoroutine(CreateMob("Enemy", (float)enemyInterval));
-		StartCoroutine(CreateMob("Friendly", (float)friendlyInterval));
+		StartCoroutine(CreateMob("Enemy", enemyInterval));
+		StartCoroutine(CreateMob("Friendly", friendlyInterval));
 	}
 
 	public void Update()
@@ -323,10 +320,10 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	private int Choose(int[] probs)
 	{
-		int num = UnityEngine.Random.Range(0, 100);
+		int roll = Random.Range(0, 100);
 		for (int i = 0; i < probs.Length; i++)
 		{
-			if (num < probs[i])
+			if (roll < probs[i])
 			{
 				return i;
 			}
@@ -338,41 +335,41 @@ public class GameController : MonoBehaviour
 	{
 		float x;
 		float y;
-		switch (UnityEngine.Random.Range(0, 4))
+		switch (Random.Range(0, 4))
 		{
 		case 0:
 			x = xboundary;
 			// The argument order is (bottom+1, top-1), so the spawn keeps one unit clear of the
 			// top and bottom edges.
-			y = UnityEngine.Random.Range(yboundary + 1f, 0f - yboundary - 1f);
+			y = Random.Range(yboundary + 1f, -yboundary - 1f);
 			break;
 		case 1:
-			x = 0f - xboundary;
-			y = UnityEngine.Random.Range(yboundary + 1f, 0f - yboundary - 1f);
+			x = -xboundary;
+			y = Random.Range(yboundary + 1f, -yboundary - 1f);
 			break;
 		case 2:
-			if (UnityEngine.Random.Range(0, 2) == 1)
+			if (Random.Range(0, 2) == 1)
 			{
 				// On the top or bottom edges, the x spawn is limited to the outer third of the
 				// half-width nearest the chosen side.
-				x = UnityEngine.Random.Range(xboundary, xboundary + third);
-				y = 0f - yboundary;
+				x = Random.Range(xboundary, xboundary + third);
+				y = -yboundary;
 			}
 			else
 			{
-				x = UnityEngine.Random.Range(xboundary, xboundary + third);
+				x = Random.Range(xboundary, xboundary + third);
 				y = yboundary;
 			}
 			break;
 		case 3:
-			if (UnityEngine.Random.Range(0, 2) == 1)
+			if (Random.Range(0, 2) == 1)
 			{
-				x = UnityEngine.Random.Range(-xboundary - third, 0f - xboundary);
-				y = 0f - yboundary;
+				x = Random.Range(-xboundary - third, -xboundary);
+				y = -yboundary;
 			}
 			else
 			{
-				x = UnityEngine.Random.Range(-xboundary - third, 0f - xboundary);
+				x = Random.Range(-xboundary - third, -xboundary);
 				y = yboundary;
 			}
 			break;
@@ -388,34 +385,32 @@ public class GameController : MonoBehaviour
 	{
 		float timeStamp = Time.time;
 		// Starts at 0 and grows by speedAcceleration at each 5-second step, so later enemies are faster.
-		float num3 = 0f;
+		float speedBonus = 0f;
 		while (!gameOver)
 		{
 			// Destroyed mobs compare equal to null and no longer count toward the cap.
 			spawnedEnemies.RemoveAll((Enemy e) => e == null);
 			if (spawnedEnemies.Count < 50)
 			{
-				Vector2 vector = GenerateSpawnPoint();
-				int num = 1;
+				Vector2 spawnPoint = GenerateSpawnPoint();
+				int flip = 1;
 				// Enemies spawned right of x=4 get a mirrored y scale, so their sprite is not
 				// upside down after rotating to face left.
-				if (vector.x > 4f)
+				if (spawnPoint.x > 4f)
 				{
-					num = -1;
+					flip = -1;
 				}
-				Vector3 vector2 = new Vector3(vector.x, vector.y, 0f);
-				Vector3 position = GameObject.Find("Player").transform.position;
-				Vector3 vector3 = position - vector2;
-				vector3.z = 0f;
-				// 57.29578 converts radians to degrees, so the spawn rotates to face the player's
-				// current position.
-				float num2 = Mathf.Atan2(vector3.y, vector3.x) * 57.29578f;
-				Quaternion rotation = Quaternion.AngleAxis(num2, Vector3.forward);
-				GameObject original = null;
+				Vector3 spawnPosition = new Vector3(spawnPoint.x, spawnPoint.y, 0f);
+				Vector3 direction = GameObject.Find("Player").transform.position - spawnPosition;
+				direction.z = 0f;
+				// The spawn rotates to face the player's current position.
+				float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+				Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
+				GameObject prefab = null;
 				switch (type)
 				{
 				case "Enemy":
-					original = enemies[Choose(probability)];
+					prefab = enemies[Choose(probability)];
 					// Every 5 seconds the enemy interval shrinks by spawnFrequency, while it is
 					// above 0.05.
 					if (timeStamp + 5f < Time.time)
@@ -424,27 +419,27 @@ public class GameController : MonoBehaviour
 						{
 							seconds -= spawnFrequency;
 						}
-						num3 += speedAcceleration;
+						speedBonus += speedAcceleration;
 						timeStamp = Time.time;
 					}
 					break;
 				case "Friendly":
-					original = friendPrefab;
+					prefab = friendPrefab;
 					break;
 				}
-				// With an unknown type, original stays null and Instantiate throws.
-				GameObject gameObject = UnityEngine.Object.Instantiate(original, vector2, rotation);
-				Enemy component = gameObject.GetComponent<Enemy>();
-				if (component != null)
+				// With an unknown type, prefab stays null and Instantiate throws.
+				GameObject mob = Instantiate(prefab, spawnPosition, rotation);
+				Enemy enemy = mob.GetComponent<Enemy>();
+				if (enemy != null)
 				{
-					component.speed += num3;
+					enemy.speed += speedBonus;
 					// Friendlies that have an Enemy component are also tracked, so they count
 					// toward the 50 cap and are hit by bombs.
-					spawnedEnemies.Add(component);
+					spawnedEnemies.Add(enemy);
 				}
-				Vector3 localScale = gameObject.transform.localScale;
-				localScale.y *= num;
-				gameObject.transform.localScale = localScale;
+				Vector3 localScale = mob.transform.localScale;
+				localScale.y *= flip;
+				mob.transform.localScale = localScale;
 			}
 			yield return new WaitForSeconds(seconds);
 		}
