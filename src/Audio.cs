@@ -20,7 +20,7 @@ public class Audio : MonoBehaviour {
         {
             if (s_Instance == null)
             {
-                s_Instance = GameObject.Find("Audio").GetComponent<Audio>() as Audio;
+                s_Instance = GameObject.Find("Audio").GetComponent<Audio>();
             }
             return s_Instance;
         }

@@ -24,7 +24,7 @@ public class PlayerController : MonoBehaviour {
         {
             if (s_Instance == null)
             {
-                s_Instance = GameObject.Find("Player").GetComponent<PlayerController>() as PlayerController;
+                s_Instance = GameObject.Find("Player").GetComponent<PlayerController>();
             }
             return s_Instance;
         }

@@ -198,7 +198,7 @@ public class Settings : MonoBehaviour {
         // slide-in targets.
         Vector3 startPosition = GetComponent<RectTransform>().anchoredPosition;
 
-        soundObject = Instantiate(sound, transform.position, transform.rotation) as GameObject;
+        soundObject = Instantiate(sound, transform.position, transform.rotation);
         if (soundStatus == 0)
         {
             ChangeSprite("Sound", soundObject, soundOff);
@@ -208,7 +208,7 @@ public class Settings : MonoBehaviour {
         Vector3 endPosition1 = startPosition;
         endPosition1.y -= 85f;
 
-        musicObject = Instantiate(music, transform.position, transform.rotation) as GameObject;
+        musicObject = Instantiate(music, transform.position, transform.rotation);
         if (musicStatus == 0)
         {
             ChangeSprite("Music",musicObject,musicOff);
